@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class XMesh : MonoBehaviour 
+{
+	void Start () 
+	{
+	}
+	
+	void Update () 
+	{
+	}
+}
