@@ -60,8 +60,8 @@ namespace Ld31 {
 
 				// POWERUP COLLECT
 				if(Game.Controls.GetTrigger() 
-				   && Game.Map._Data[Zeiger.x, Zeiger.y].InRange
 				   && Game.Map.IsColliding(Zeiger.x, Zeiger.y) 
+				   && Game.Map._Data[Zeiger.x, Zeiger.y].InRange
 				   && Game.Map._Data[Zeiger.x, Zeiger.y].Structure.Type == StructureType.PowerUp) {
 					Game.Map._Data[Zeiger.x, Zeiger.y].Structure.Collect();
 				}

@@ -46,5 +46,11 @@ namespace Ld31 {
 		public int PowerUpCount = 8;
 
 		public Sprite ExhaustedStructure;
+
+		public Texture2D CursorTexture;
+		public int Resolution = 4;
+
+		public GameObject BuildFX;
+		public GameObject RemoveFX;
 	}
 }

@@ -65,7 +65,7 @@ namespace Ld31 {
 
 			for (var y = yMin; y <= yMax; y++) {
 				for (var x = xMin; x <= xMax; x++) {
-					var s = Game.Map._Data [x, y].Structure;
+					var s = Game.Map.IsOnMap (x, y) ? Game.Map._Data [x, y].Structure : null;
 					if (s != null) {
 						Add (s.gameObject);
 					}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Ld31 {
+	public static class RandFuncs {
+
+		// A random whole number from min to max, both included.
+		public static int RndRange(int min, int max) {
+			return Random.Range(min, max + 1);
+		}
+	}
+}
