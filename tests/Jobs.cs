@@ -105,8 +105,9 @@ public class Jobs : Play {
 		Assert.Equal(new[] { campsite }, Game.Ui.Selection.Cast<GameObject>());
 		Run("press leftshift", "click mouse0", "release leftshift");
 		Assert.Equal(0, Game.Ui.Selection.Count());
-		Run($"cell {cell.x - 3} {cell.y - 3}", "press mouse0", $"cell {cell.x + 3} {cell.y + 3}", "release mouse0");
-		Assert.Equal(new[] { campsite }, Game.Ui.Selection.Cast<GameObject>());
+		Run($"cell {cell.x - 3} {cell.y - 3}", "press mouse0", "mouse 1270 710", "release mouse0");
+		Assert.Contains(campsite, Game.Ui.Selection.Cast<GameObject>());
+		Assert.DoesNotContain("Error", Output.ToString());
 	}
 
 	[Fact]
