@@ -71,7 +71,7 @@ public static class Program {
 				Console.WriteLine("Sprite " + gameObject.name + ": " + sprite.sprite?.name + " at " + gameObject.transform.position + (sprite.color.r < 1 ? " grey" : ""));
 			var mesh = gameObject.GetComponent<MeshRenderer>();
 			if (mesh != null && mesh.enabled)
-				Console.WriteLine("Mesh " + gameObject.name + ": " + gameObject.GetComponent<MeshFilter>().mesh?.vertices.Length + " vertices, texture "
+				Console.WriteLine("Mesh " + gameObject.name + " at " + gameObject.transform.position + ": " + gameObject.GetComponent<MeshFilter>().mesh?.vertices.Length + " vertices, texture "
 					+ mesh.sharedMaterials[0].mainTexture?.width + " x " + mesh.sharedMaterials[0].mainTexture?.height);
 		}
 		var selection = GameObject.Find("UI").GetComponent<EntitySelection>();

@@ -41,9 +41,11 @@ public class Jobs : Play {
 		Assert.True(At((cell.x + 8, cell.y - 8)).InRange);
 		Assert.False(At((cell.x + 9, cell.y)).InRange);
 		Assert.Contains("Sound: Build", Output.ToString());
-		Assert.True(GameObject.Find("Fog").GetComponent<MeshRenderer>().enabled);
+		var fog = GameObject.Find("Fog").GetComponent<MeshRenderer>();
+		Assert.True(fog.enabled);
+		Assert.Equal((0f, 1f), (((Texture2D)fog.sharedMaterials[0].mainTexture).GetPixels(cell.x, cell.y, 1, 1)[0].a, ((Texture2D)fog.sharedMaterials[0].mainTexture).GetPixels(cell.x + 9, cell.y, 1, 1)[0].a));
 		Run("click escape");
-		Assert.False(GameObject.Find("Fog").GetComponent<MeshRenderer>().enabled);
+		Assert.False(fog.enabled);
 	}
 
 	[Fact]
