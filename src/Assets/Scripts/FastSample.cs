@@ -22,6 +22,7 @@ namespace Ld31 {
 					return i;
 				}
 			}
+			// Random.value may be 1: the last index with a weight.
 			return System.Array.IndexOf(cumulative, cumulative[cumulative.Length - 1]);
 		}
 	}
