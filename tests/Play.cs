@@ -43,12 +43,11 @@ public abstract class Play {
 	// The nearest cell to (x, y), within range, of a fitting soil, with nothing standing within two cells,
 	// and in view above the GUI.
 	protected (int x, int y)? Free(Func<int, bool> soil, int x, int y, int range) {
-		for (int d = 0; d <= range; d++)
-			for (int cx = x - d; cx <= x + d; cx++)
-				for (int cy = y - d; cy <= y + d; cy++)
-					if (cx > 2 && cy > 2 && cx < 250 && cy < 200 && soil(Game.Map._Data[cx, cy].Soil)
-						&& !Game.Map._AllStructures.Any(s => Math.Abs(s.x - cx) <= 2 && Math.Abs(s.y - cy) <= 2))
-						return (cx, cy);
+		var square = Enumerable.Range(-range, 2 * range + 1);
+		foreach (var (cx, cy) in square.SelectMany(dx => square.Select(dy => (x + dx, y + dy))).OrderBy(c => Math.Max(Math.Abs(c.Item1 - x), Math.Abs(c.Item2 - y))))
+			if (cx > 2 && cy > 2 && cx < 250 && cy < 200 && soil(Game.Map._Data[cx, cy].Soil)
+				&& !Game.Map._AllStructures.Any(s => Math.Abs(s.x - cx) <= 2 && Math.Abs(s.y - cy) <= 2))
+				return (cx, cy);
 		return null;
 	}
 
