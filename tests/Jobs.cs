@@ -18,6 +18,7 @@ public class Jobs : Play {
 			var (min, max) = cell.Soil == 8 ? (600, 2400) : cell.Soil == 9 ? (200, 800) : cell.Soil == 10 ? (50, 200) : (0, 0);
 			Assert.InRange(cell.MineralValue, min, max);
 		}
+		Assert.NotNull(Game.Map.AddStructure(0, 0, Game.Map.PowerUpCacheTemplate, true));
 	}
 
 	[Fact]
@@ -78,6 +79,8 @@ public class Jobs : Play {
 		var campsite = Build("Campsite", cell);
 		Run("gui Remove", $"cell {cell.x} {cell.y}", "click mouse0");
 		Assert.Null(At(cell).Structure);
+		Assert.False(At(cell).InRange);
+		Assert.Equal(1f, ((Texture2D)GameObject.Find("Fog").GetComponent<MeshRenderer>().sharedMaterials[0].mainTexture).GetPixels(cell.x, cell.y, 1, 1)[0].a);
 		Assert.DoesNotContain(campsite, Game.Map._AllStructures);
 		Assert.DoesNotContain(campsite.gameObject, Engine.Objects);
 		Assert.Contains("Sound: Remove", Output.ToString());

@@ -33,8 +33,9 @@ public class Rules : Play {
 		var campsite = GUI.drawn.First(c => c.tooltip == "Campsite").rect;
 		Run($"mouse {campsite.x + 5} {Screen.height - campsite.y - 5}");
 		Assert.Equal("Select <color=#d5b47b>Campsite</color>", Game.Ui.Toolbar.GetTooltip());
-		Run("mouse 5 400");
+		Run("mouse 1000 400");
 		Assert.Equal("Out of bounds.", Game.Ui.Toolbar.GetTooltip());
+		Assert.NotEqual("Out of bounds.", Tooltip((0, 0)));
 		Assert.Equal("Terrain: <color=#858f93>Moss</color>.", Tooltip(Free(s => s == (int)SoilType.Moss, 128, 100, 120).Value));
 		Assert.Equal("Ressource: <color=#d5b47b>Wood</color>.", Tooltip(Free(s => s == (int)SoilType.Wood, 128, 100, 120).Value));
 		var powerUp = Game.Map._AllStructures[0];

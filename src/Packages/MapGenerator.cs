@@ -213,7 +213,7 @@ namespace Ld31 {
 
 
 		public bool IsOnMap(int x, int y) {
-			if(x > 0 && x < Game.Config.Width &&  y > 0 && y < Game.Config.Height) {
+			if(x >= 0 && x < Game.Config.Width &&  y >= 0 && y < Game.Config.Height) {
 				return true;
 			} else {
 				return false;
@@ -224,17 +224,17 @@ namespace Ld31 {
 		public void RemoveStructure(int posX, int posY) {
 
 			if(IsColliding(posX, posY)) {
+				_AllStructures.Remove(_Data[posX, posY].Structure);
+				RecalculateRangeMap();
+
 				if(OnRemove != null) {
 					OnRemove(_Data[posX, posY].Structure, System.EventArgs.Empty);
 				}
-
-				_AllStructures.Remove(_Data[posX, posY].Structure);
 
 				Instantiate(Game.Config.RemoveFX, _Data[posX, posY].Structure.gameObject.transform.position + new Vector3(0, 0, -2), Quaternion.identity);
 
 				Destroy(_Data[posX, posY].Structure.gameObject);
 				_Data[posX, posY].Structure = null;
-				RecalculateRangeMap();
 
 				Debug.Log("Remove " + posX + ", " + posY);
 			}
@@ -250,6 +250,9 @@ namespace Ld31 {
 		}
 
 		void RecalculateRangeMap() {
+			foreach(MapData data in _Data) {
+				data.InRange = false;
+			}
 			foreach(Structure structure in _AllStructures) {
 				if(structure.Type != StructureType.PowerUp) {
 					MarkInRange(structure.x, structure.y, structure.Range);
