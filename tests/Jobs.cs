@@ -44,7 +44,7 @@ public class Jobs : Play {
 		Assert.Contains("Sound: Build", Output.ToString());
 		var fog = GameObject.Find("Fog").GetComponent<MeshRenderer>();
 		Assert.True(fog.enabled);
-		Assert.Equal((0f, 1f), (((Texture2D)fog.sharedMaterials[0].mainTexture).GetPixels(cell.x, cell.y, 1, 1)[0].a, ((Texture2D)fog.sharedMaterials[0].mainTexture).GetPixels(cell.x + 9, cell.y, 1, 1)[0].a));
+		Assert.Equal((0f, 1f), (Fog(cell), Fog((cell.x + 9, cell.y))));
 		Run("click escape");
 		Assert.False(fog.enabled);
 	}
@@ -80,7 +80,7 @@ public class Jobs : Play {
 		Run("gui Remove", $"cell {cell.x} {cell.y}", "click mouse0");
 		Assert.Null(At(cell).Structure);
 		Assert.False(At(cell).InRange);
-		Assert.Equal(1f, ((Texture2D)GameObject.Find("Fog").GetComponent<MeshRenderer>().sharedMaterials[0].mainTexture).GetPixels(cell.x, cell.y, 1, 1)[0].a);
+		Assert.Equal(1f, Fog(cell));
 		Assert.DoesNotContain(campsite, Game.Map._AllStructures);
 		Assert.DoesNotContain(campsite.gameObject, Engine.Objects);
 		Assert.Contains("Sound: Remove", Output.ToString());

@@ -32,6 +32,11 @@ public abstract class Play {
 
 	protected MapData At((int x, int y) cell) { return Game.Map._Data[cell.x, cell.y]; }
 
+	// The fog's alpha over a cell: 0 in range, 1 in the fog.
+	protected float Fog((int x, int y) cell) {
+		return ((Texture2D)GameObject.Find("Fog").GetComponent<MeshRenderer>().sharedMaterials[0].mainTexture).GetPixels(cell.x, cell.y, 1, 1)[0].a;
+	}
+
 	protected string Tooltip((int x, int y) cell) {
 		Run($"cell {cell.x} {cell.y}");
 		return Game.Ui.Toolbar.GetTooltip();
