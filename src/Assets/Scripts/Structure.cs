@@ -61,9 +61,9 @@ namespace Ld31
 		void Update()
 		{
 			if(IsActive)
-				spriteRenderer.color = new Color32((byte)255, (byte)255, (byte)255, (byte)255);
+				spriteRenderer.color = new Color32(255, 255, 255, 255);
 			else
-				spriteRenderer.color = new Color32((byte)125, (byte)125, (byte)125, (byte)255);
+				spriteRenderer.color = new Color32(125, 125, 125, 255);
 
 		}
 

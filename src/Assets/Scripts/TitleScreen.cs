@@ -84,7 +84,7 @@ The game ends when the map is filled or the last settler is gone.";
 		{
 			if(currentPage<introTexts.Length)
 			{
-				shownString = introTexts[currentPage].Substring(0, (int)Mathf.Clamp((float)(Time.frameCount - lastClickFrame) / speed, 0, introTexts[currentPage].Length));
+				shownString = introTexts[currentPage].Substring(0, (int)Mathf.Clamp((Time.frameCount - lastClickFrame) / speed, 0, introTexts[currentPage].Length));
 				
 				if(Input.GetKeyUp(KeyCode.Space) || Input.GetKeyUp(KeyCode.Return) || Input.GetMouseButtonUp(0) || Input.GetMouseButtonUp(1))
 				{
@@ -111,7 +111,7 @@ The game ends when the map is filled or the last settler is gone.";
 					}
 				}
 
-				shownString = message.Substring(0, (int)Mathf.Clamp((float)(Time.frameCount - lastClickFrame) / speed, 0, message.Length));
+				shownString = message.Substring(0, (int)Mathf.Clamp((Time.frameCount - lastClickFrame) / speed, 0, message.Length));
 			}
 
 

@@ -239,21 +239,21 @@ namespace Ld31
 				if(Game.Ui.firstBuildingPlaced)
 				{
 					if(tool.Type == ToolType.REMOVAL || HasBuildingSupplies(tool))
-						GUI.color = new Color32((byte)255, (byte)255, (byte)255, (byte)255);
+						GUI.color = new Color32(255, 255, 255, 255);
 					else
-						GUI.color = new Color32((byte)50, (byte)50, (byte)50, (byte)255);
+						GUI.color = new Color32(50, 50, 50, 255);
 
 					tool.IsSelected = GUI.Toggle(new Rect(X + index * IconResolution + index * IconPadding, Y, IconResolution, IconResolution), tool.IsSelected, new GUIContent(string.Empty, tool.toolbarIconTexture, tool.Name));
 				}
 				else if (tool.IsFirst)
 				{
-					GUI.color = new Color32((byte)255, (byte)255, (byte)255, (byte)255);
+					GUI.color = new Color32(255, 255, 255, 255);
 	
 					tool.IsSelected = GUI.Toggle(new Rect(X + index * IconResolution + index * IconPadding, Y, IconResolution, IconResolution), tool.IsSelected, new GUIContent(string.Empty, tool.toolbarIconTexture, tool.Name));
 				}
 				else
 				{
-					GUI.color = new Color32((byte)50, (byte)50, (byte)50, (byte)255);
+					GUI.color = new Color32(50, 50, 50, 255);
 
 					GUI.Label(new Rect(X + index * IconResolution + index * IconPadding, Y, IconResolution, IconResolution), new GUIContent(string.Empty, tool.toolbarIconTexture, tool.Name));
 				}
@@ -267,7 +267,7 @@ namespace Ld31
 
 				index++;
 				
-				GUI.color = new Color32((byte)255, (byte)255, (byte)255, (byte)255);
+				GUI.color = new Color32(255, 255, 255, 255);
 			}
 		}
 
