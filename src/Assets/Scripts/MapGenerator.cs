@@ -70,11 +70,11 @@ namespace Ld31 {
 						data[x,y].Soil = rareGen.Next() + 8;
 
 					} else if (result < 5 && double_micro < 2) {
-						data[x, y].Soil = 2;
+						data[x, y].Soil = (int)SoilType.Water;
 					} else if (result < 6 && double_commo > 3 && double_commo < 5) {
-						data[x, y].Soil = 3;
+						data[x, y].Soil = (int)SoilType.Dirt;
 					} else if (result > 5 && double_micro < 3) {
-						data[x, y].Soil = 1;
+						data[x, y].Soil = (int)SoilType.Grass;
 					} else {
 						data[x,y].Soil = commonGen.Next();
 					}
@@ -83,16 +83,16 @@ namespace Ld31 {
 						data[x, y].Soil = rareGen.Next() + 5;
 					}
 
-					if(data[x,y].Soil == 8) {
-						data[x,y].MineralValue = Ld31.RandFuncs.RndRange(600, 2400);
+					if(data[x,y].Soil == (int)SoilType.Iron) {
+						data[x,y].MineralValue = RandFuncs.RndRange(600, 2400);
 					}
 
-					if(data[x,y].Soil == 10) {
-						data[x,y].MineralValue = Ld31.RandFuncs.RndRange(50, 200);
+					if(data[x,y].Soil == (int)SoilType.Wood) {
+						data[x,y].MineralValue = RandFuncs.RndRange(50, 200);
 					}
 
-					if(data[x,y].Soil == 9) {
-						data[x,y].MineralValue = Ld31.RandFuncs.RndRange(200, 800);
+					if(data[x,y].Soil == (int)SoilType.Stone) {
+						data[x,y].MineralValue = RandFuncs.RndRange(200, 800);
 					}
 
 				}
@@ -145,7 +145,7 @@ namespace Ld31 {
 				for (int x = 0; x < Game.Config.Width; x++)
 				{
 					
-					Color[] p = _groundTiles[2];
+					Color[] p = _groundTiles[(int)SoilType.Water];
 					int soilId = Game.Map._Data[x, y].Soil;
 					if(soilId > 0) {
 						p = _groundTiles[soilId];
@@ -326,10 +326,10 @@ namespace Ld31 {
 				int x = Random.Range(0, Game.Config.Width);
 				int y = Random.Range(0, Game.Config.Height);
 
-				if(new int[] { 1,2,3,8,9,10 }.Contains(_Data[x,y].Soil)) {
+				if(new int[] { (int)SoilType.Grass, (int)SoilType.Water, (int)SoilType.Dirt, (int)SoilType.Iron, (int)SoilType.Stone, (int)SoilType.Wood }.Contains(_Data[x,y].Soil)) {
 					// NO SPAWN WATER & MOUNTAIN & DESERT + RARER
 				} else {
-					Structure newLoc = AddStructure(x, y, PowerUpRuinsTemplate, true);
+					AddStructure(x, y, PowerUpRuinsTemplate, true);
 				}
 
 
@@ -341,10 +341,10 @@ namespace Ld31 {
 				int x = Random.Range(0, Game.Config.Width);
 				int y = Random.Range(0, Game.Config.Height);
 				
-				if(new int[] { 1,2,3,8,9,10 }.Contains(_Data[x,y].Soil)) {
+				if(new int[] { (int)SoilType.Grass, (int)SoilType.Water, (int)SoilType.Dirt, (int)SoilType.Iron, (int)SoilType.Stone, (int)SoilType.Wood }.Contains(_Data[x,y].Soil)) {
 					// NO SPAWN WATER & MOUNTAIN & DESERT + RARER
 				} else {
-					Structure newLoc = AddStructure(x, y, PowerUpCacheTemplate, true);
+					AddStructure(x, y, PowerUpCacheTemplate, true);
 				}
 				
 				
@@ -355,10 +355,10 @@ namespace Ld31 {
 				int x = Random.Range(0, Game.Config.Width);
 				int y = Random.Range(0, Game.Config.Height);
 				
-				if(new int[] { 1,2,3,8,9,10 }.Contains(_Data[x,y].Soil)) {
+				if(new int[] { (int)SoilType.Grass, (int)SoilType.Water, (int)SoilType.Dirt, (int)SoilType.Iron, (int)SoilType.Stone, (int)SoilType.Wood }.Contains(_Data[x,y].Soil)) {
 					// NO SPAWN WATER & MOUNTAIN & DESERT + RARER
 				} else {
-					Structure newLoc = AddStructure(x, y, PowerUpXTemplate, true);
+					AddStructure(x, y, PowerUpXTemplate, true);
 				}
 				
 				
