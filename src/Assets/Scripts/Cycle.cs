@@ -4,18 +4,18 @@ namespace Ld31
 {
 	public class Cycle : Root
 	{
-		Animator clip;
+		Animator animator;
 
 		void Start()
 		{
-			clip = GetComponent<Animator>();
+			animator = GetComponent<Animator>();
 
 			Game.Clock.XInvokeRepeating(this, "PlayCycle", 2, 2);
 		}
 
 		void PlayCycle()
 		{
-			clip.Play("cycle");
+			animator.Play("cycle");
 		}
 
 		void Update()
