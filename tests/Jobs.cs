@@ -15,7 +15,7 @@ public class Jobs : Play {
 		Assert.Equal(new[] { "Cache", "Ruin", "Wreck" }, powerUps.Select(p => p.Name).Distinct().OrderBy(n => n));
 		Assert.All(powerUps, p => Assert.True(Any(At((p.x, p.y)).Soil)));
 		foreach (var cell in Game.Map._Data) {
-			var (min, max) = cell.Soil == 8 ? (600, 2400) : cell.Soil == 9 ? (200, 800) : cell.Soil == 10 ? (50, 200) : (0, 0);
+			var (min, max) = cell.Soil == (int)SoilType.Iron ? (600, 2400) : cell.Soil == (int)SoilType.Stone ? (200, 800) : cell.Soil == (int)SoilType.Wood ? (50, 200) : (0, 0);
 			Assert.InRange(cell.MineralValue, min, max);
 		}
 		Assert.NotNull(Game.Map.AddStructure(0, 0, Game.Map.PowerUpCacheTemplate, true));

@@ -43,7 +43,7 @@ public abstract class Play {
 	}
 
 	// Soils that a structure on SoilType.Any may not stand on (Toolbar.CanBuildHere).
-	protected static bool Any(int soil) { return !new[] { 1, 2, 3, 8, 9, 10 }.Contains(soil); }
+	protected static bool Any(int soil) { return !new[] { SoilType.Grass, SoilType.Water, SoilType.Dirt, SoilType.Iron, SoilType.Stone, SoilType.Wood }.Contains((SoilType)soil); }
 
 	// The nearest cell to (x, y), within range, of a fitting soil, with nothing standing within two cells,
 	// and in view above the GUI.
